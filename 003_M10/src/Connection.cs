@@ -4,6 +4,8 @@ using System.Text;
 using System.Net.Sockets;
 using System.Net;
 using System.Globalization;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace M10
 {
@@ -18,6 +20,14 @@ namespace M10
         int _errCount = 0;
         public int errCount { get { return _errCount; } }
         public bool Status { get { return _Status; } }
+        int sendId = 0;
+
+        public delegate void NotifySendCompletedHandler(object sender, OnSendCompletedEventArgs e);
+        /// <summary>
+        /// Raised once per SendStringAsync call, on the caller's thread when it waited, else on
+        /// the thread that sent.
+        /// </summary>
+        public event NotifySendCompletedHandler OnSendCompleted;
 
         //通信設定------------------------------------------------------
         private string serverIP = "";
@@ -293,6 +303,65 @@ namespace M10
                 CloseNet();
                 throw ex;
             }
+        }
+
+        /// <summary>
+        /// 非同期文字列送信
+        /// </summary>
+        /// <param name="data"></param>
+        /// <param name="bSendWait">送信完了まで待つ</param>
+        /// <param name="bCloseOnSent">送信後に切断する</param>
+        public void SendStringAsync(string data, bool bSendWait, bool bCloseOnSent)
+        {
+            // Errors do not reach the caller: they come back through OnSendCompleted with status
+            // false. With the wait flag the event is raised here, after the wait, so a handler
+            // that marshals onto the caller's thread with Invoke does not block on it.
+            OnSendCompletedEventArgs e = new OnSendCompletedEventArgs(name, Interlocked.Increment(ref sendId));
+            Task send = Task.Run(() =>
+            {
+                try
+                {
+                    SendString(data);
+                    if (bCloseOnSent)
+                        CloseNet();
+                    e.status = true;
+                }
+                catch (Exception ex)
+                {
+                    e.msg = ex.Message;
+                }
+                if (!bSendWait)
+                    RaiseSendCompleted(e);
+            });
+            if (bSendWait)
+            {
+                send.Wait();
+                RaiseSendCompleted(e);
+            }
+        }
+
+        private void RaiseSendCompleted(OnSendCompletedEventArgs e)
+        {
+            NotifySendCompletedHandler handler = OnSendCompleted;
+            if (handler != null)
+                handler(this, e);
+        }
+    }
+
+    /// <summary>
+    /// 送信完了通知
+    /// </summary>
+    public class OnSendCompletedEventArgs : EventArgs
+    {
+        public bool status = false;
+        public string connName;
+        public int id;
+        public string msg = "";
+
+        public OnSendCompletedEventArgs(string connName, int id)
+        {
+            this.connName = connName;
+            this.id = id;
         }
     }
 }
