@@ -78,8 +78,8 @@ namespace m10_client
             // 
             // M10ClientForm
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            // Each send form sets the scaling in its own InitializeComponent, so that these
+            // controls and its own are scaled once, together.
             this.ClientSize = new System.Drawing.Size(384, 122);
             this.Controls.Add(this.statusStrip1);
             this.Controls.Add(this.btnReset);
