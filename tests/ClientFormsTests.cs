@@ -40,18 +40,22 @@ namespace M10.Tests
         {
             ProgramDomain.Run(() =>
             {
-                new ServerSetting().WriteSetting(Device.ClosedPort(), "127.0.0.1");
-                SelectForm selector = new SelectForm();
-                selector.Show();
+                using (Dialogs dialogs = new Dialogs(DialogResult.Cancel))
+                {
+                    new ServerSetting().WriteSetting(Device.ClosedPort(), "127.0.0.1");
+                    SelectForm selector = new SelectForm();
+                    selector.Show();
 
-                Form2 single = Assert.IsType<Form2>(OpenFromSelector(selector, 0));
-                frmMain all = Assert.IsType<frmMain>(OpenFromSelector(selector, 1));
-                Assert.True(single.IsDisposed);
-                Form3 chosen = Assert.IsType<Form3>(OpenFromSelector(selector, 2));
-                Assert.True(all.IsDisposed);
+                    Form2 single = Assert.IsType<Form2>(OpenFromSelector(selector, 0));
+                    frmMain all = Assert.IsType<frmMain>(OpenFromSelector(selector, 1));
+                    Assert.True(single.IsDisposed);
+                    Form3 chosen = Assert.IsType<Form3>(OpenFromSelector(selector, 2));
+                    Assert.True(all.IsDisposed);
 
-                selector.Close();
-                Assert.True(chosen.IsDisposed);
+                    selector.Close();
+                    Assert.True(chosen.IsDisposed);
+                    Assert.Empty(dialogs.Seen);
+                }
             });
         }
 
@@ -72,7 +76,7 @@ namespace M10.Tests
                     }
                     else
                     {
-                        dialog.DialogResult = DialogResult.OK;
+                        dialog.DialogResult = DialogResult.Cancel;
                     }
                 }))
                 {
@@ -97,6 +101,7 @@ namespace M10.Tests
             ProgramDomain.Run(() =>
             {
                 using (Device device = new Device())
+                using (Dialogs dialogs = new Dialogs(DialogResult.Cancel))
                 {
                     new ServerSetting().WriteSetting(device.Port, "127.0.0.1");
                     Form2 form = Form2.Instance;
@@ -106,6 +111,8 @@ namespace M10.Tests
                     Dialogs.Click(form, "btnReset");
                     Assert.Equal(Device.Frame(0x41).Concat(new byte[] { 0x01 }), device.Received(8));
                     Form2.CloseInstance();
+                    Assert.True(device.Closed(1));
+                    Assert.Empty(dialogs.Seen);
                 }
             });
         }
@@ -130,6 +137,7 @@ namespace M10.Tests
                     Assert.Equal(Device.Frame(0x41).Concat(new byte[] { 0x01 }), one.Received(8));
                     Assert.Equal(Device.Frame(0x41).Concat(new byte[] { 0x01 }), two.Received(8));
                     frmMain.CloseInstance();
+                    Assert.Single(dialogs.Seen);
                 }
             });
         }
@@ -141,6 +149,7 @@ namespace M10.Tests
             {
                 using (Device one = new Device())
                 using (Device two = new Device())
+                using (Dialogs dialogs = new Dialogs(DialogResult.Cancel))
                 {
                     WriteTwoServers(one, two);
                     Form3 form = Form3.Instance;
@@ -154,6 +163,7 @@ namespace M10.Tests
                     Assert.Equal(Device.Frame(0x41).Concat(new byte[] { 0x01 }), two.Received(8));
                     Assert.Empty(one.Received(1, 300));
                     Form3.CloseInstance();
+                    Assert.Empty(dialogs.Seen);
                 }
             });
         }

@@ -16,6 +16,7 @@ namespace M10.Tests
     {
         readonly TcpListener listener;
         readonly List<byte> received = new List<byte>();
+        int closed = 0;
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
@@ -50,15 +51,32 @@ namespace M10.Tests
         /// </summary>
         public byte[] Received(int count, int timeout = 5000)
         {
-            DateTime end = DateTime.Now.AddMilliseconds(timeout);
             lock (received)
             {
-                while (received.Count < count && DateTime.Now < end)
-                {
-                    Monitor.Wait(received, 50);
-                }
+                Wait(() => received.Count >= count, timeout);
                 return received.ToArray();
             }
+        }
+
+        /// <summary>
+        /// Waits up to five seconds for the client to close count connections.
+        /// </summary>
+        public bool Closed(int count)
+        {
+            lock (received)
+            {
+                return Wait(() => closed >= count, 5000);
+            }
+        }
+
+        bool Wait(Func<bool> done, int timeout)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(timeout);
+            while (!done() && DateTime.Now < end)
+            {
+                Monitor.Wait(received, 50);
+            }
+            return done();
         }
 
         void Accept()
@@ -101,6 +119,11 @@ namespace M10.Tests
             {
             }
             client.Close();
+            lock (received)
+            {
+                closed++;
+                Monitor.PulseAll(received);
+            }
         }
 
         public void Dispose()

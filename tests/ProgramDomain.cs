@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit.Sdk;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -71,6 +73,14 @@ namespace M10.Tests
             catch (Exception ex)
             {
                 domain.SetData("failure", ex.ToString());
+            }
+            finally
+            {
+                // A failed test may leave forms open, which would keep the domain from unloading.
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    form.Dispose();
+                }
             }
         }
     }
