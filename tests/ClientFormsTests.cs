@@ -72,6 +72,9 @@ namespace M10.Tests
                         Dialogs.Find<TextBox>(dialog, "txtIP").Text = "127.0.0.1.";
                         Dialogs.Click(dialog, "button1");
                         Dialogs.Find<TextBox>(dialog, "txtIP").Text = "127.0.0.1";
+                        Dialogs.Find<TextBox>(dialog, "txtPort").Text = "x";
+                        Dialogs.Click(dialog, "button1");
+                        Dialogs.Find<TextBox>(dialog, "txtPort").Text = "";
                         Dialogs.Click(dialog, "button1");
                     }
                     else
@@ -81,7 +84,8 @@ namespace M10.Tests
                 }))
                 {
                     Form2.Instance.Show();
-                    Assert.Equal(new[] { "サーバ設定", "IPを設定してください", "IPを確認してください" }, dialogs.Seen);
+                    Assert.Equal(new[] { "サーバ設定", "IPを設定してください", "IPを確認してください" }, dialogs.Seen.Take(3));
+                    Assert.Equal(4, dialogs.Seen.Count);
 
                     Server saved = new ServerSetting().M10Server;
                     Assert.Equal("127.0.0.1", saved.IP);
@@ -89,7 +93,7 @@ namespace M10.Tests
 
                     Form2.CloseInstance();
                     Form2.Instance.Show();
-                    Assert.Equal(3, dialogs.Seen.Count);
+                    Assert.Equal(4, dialogs.Seen.Count);
                     Form2.CloseInstance();
                 }
             });
