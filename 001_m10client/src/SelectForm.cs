@@ -25,10 +25,9 @@ namespace m10_client
         {
             Assembly myAssembly = Assembly.GetEntryAssembly();
             string path = myAssembly.Location;
-            // The lowercased entry path with "exe" replaced gives the ini path, e.g.
-            // "C:\M10\M10Client.exe" becomes "c:\m10\m10client.ini". Replace changes every "exe"
-            // in the path, not only the extension.
-            iniFilePath = path.ToLower().Replace("exe", "ini");
+            // The lowercased entry path with its extension changed to "ini" gives the ini path, e.g.
+            // "C:\M10\M10Client.exe" becomes "c:\m10\m10client.ini".
+            iniFilePath = System.IO.Path.ChangeExtension(path.ToLower(), "ini");
         }
 
         private void btnOpenForm_Click(object sender, EventArgs e)

@@ -115,8 +115,6 @@ namespace m10_client
             {
                 _frm.SetResultStatusText(str);
             }
-
-            _frm.SetResultStatusText(e.connName + "の送信ID " + e.id + " 成功");
         }
 
         private void Send(string DataToSend, bool bCloseOnSent)

@@ -32,7 +32,7 @@ namespace m10_client_simple_wpf
             {
                 MessageBox.Show(exp1.Message, AppName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 // Close during initialization stops the window, and Window_Closing then runs with
-                // conn possibly null.
+                // conn possibly null, which it skips.
                 Close();
                 return;
             }
@@ -144,8 +144,8 @@ namespace m10_client_simple_wpf
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            // Releases the connection when the window closes.
-            conn.Dispose();
+            // Releases the connection when the window closes, if initialization made one.
+            if (conn != null) conn.Dispose();
         }
 
 

@@ -74,8 +74,8 @@ namespace M10
         private bool InitNet()
         {
             // Connecting is lazy and happens once: while Status is true every send reuses the same
-            // stream. A failed connect raises errCount and rethrows, and a later send tries to
-            // connect again.
+            // stream. A failed connect closes its client, raises errCount and rethrows, and a later
+            // send tries to connect again.
             if (_Status) return true;
             try
             {
@@ -91,6 +91,7 @@ namespace M10
             {
                 _Status = false;
                 _errCount++;
+                if (tcp != null) tcp.Close();
                 throw ex;
             }
             return _Status;
