@@ -53,8 +53,8 @@ namespace m10_SetIP
             //入力値を保存する
             try
             {
-                // An empty port falls back to 12001 and is written back into the box.
-                if (txtPort.Text == "") txtPort.Text = "12001";
+                // An empty port falls back to the default port and is written back into the box.
+                if (txtPort.Text == "") txtPort.Text = M10.Server.DefaultPort.ToString();
 
                 _port = int.Parse(txtPort.Text);
                 _IP = txtIP.Text;

@@ -48,8 +48,8 @@ namespace m10_client_simple_wpf
             //入力値を保存する
             try
             {
-                // An empty port falls back to 12001 and is written back into the box.
-                if (txtPort.Text == "") txtPort.Text = "12001";
+                // An empty port falls back to the default port and is written back into the box.
+                if (txtPort.Text == "") txtPort.Text = M10.Server.DefaultPort.ToString();
 
                 // A non-numeric or out-of-range port throws here, and the dialog stays open after
                 // showing the message.
