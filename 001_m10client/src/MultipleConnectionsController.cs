@@ -252,7 +252,7 @@ namespace m10_client
                 {
                     // Sends to chosen servers pass bCloseOnSent as true. Sends to all servers pass
                     // false.
-                    Send(m10conns[i], "", true); ;
+                    Send(m10conns[i], "", true);
                 }
             }
         }

@@ -84,7 +84,7 @@ namespace m10_client
                 else
                 {
                     //サーバのIPをINIファイルで設定してください. 続行できません.
-                    M10ClientUtil.ShowError(string.Format("サーバのIPをINIファイルで設定してください. 続行できません."));
+                    M10ClientUtil.ShowError("サーバのIPをINIファイルで設定してください. 続行できません.");
                     return false;
                 }
             }
