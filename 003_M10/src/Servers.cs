@@ -51,11 +51,11 @@ namespace M10
                 throw new IndexOutOfRangeException();
             }
             // Section names are numbered from 1 while indexes start at 0: index 0 reads [Server1].
-            string ss = String.Format("Server{0}", serverNo + 1);
+            string section = String.Format("Server{0}", serverNo + 1);
             // Values longer than 63 characters are cut off, since the buffer capacity, terminator
             // included, is passed as nSize.
             StringBuilder s = new StringBuilder(64);
-            IniFileHandler.GetPrivateProfileString(ss, "name", "", s, (uint)s.Capacity, iniFilePath);
+            IniFileHandler.GetPrivateProfileString(section, "name", "", s, (uint)s.Capacity, iniFilePath);
             return s.ToString();
         }
         protected virtual int GetPortOf(int serverNo)
@@ -64,8 +64,8 @@ namespace M10
             {
                 throw new IndexOutOfRangeException();
             }
-            string ss = String.Format("Server{0}", serverNo + 1);
-            return (int)IniFileHandler.GetPrivateProfileInt(ss, "port", Server.DefaultPort, iniFilePath);
+            string section = String.Format("Server{0}", serverNo + 1);
+            return (int)IniFileHandler.GetPrivateProfileInt(section, "port", Server.DefaultPort, iniFilePath);
         }
         protected virtual string GetIPOf(int serverNo)
         {
@@ -73,9 +73,9 @@ namespace M10
             {
                 throw new IndexOutOfRangeException();
             }
-            string ss = String.Format("Server{0}", serverNo + 1);
+            string section = String.Format("Server{0}", serverNo + 1);
             StringBuilder s = new StringBuilder(64);
-            IniFileHandler.GetPrivateProfileString(ss, "ip", "", s, (uint)s.Capacity, iniFilePath);
+            IniFileHandler.GetPrivateProfileString(section, "ip", "", s, (uint)s.Capacity, iniFilePath);
             return s.ToString();
         }
 
@@ -111,30 +111,30 @@ namespace M10
                 _count = int.Parse(root.Attributes["Count"].Value);
                 svrs = new Server[_count];
 
-                XmlNodeList xml = xdoc.SelectNodes("/Servers/Server");
-                foreach (XmlNode svrNode in xml)
+                XmlNodeList svrNodes = xdoc.SelectNodes("/Servers/Server");
+                foreach (XmlNode svrNode in svrNodes)
                 {
                     int no = int.Parse(svrNode.Attributes["no"].Value);
                     XmlNodeList xmlElems = svrNode.ChildNodes;
                     // A duplicate no replaces the earlier entry. Child element names are compared
                     // without regard to case.
                     svrs[no - 1] = new Server(no - 1, "", Server.DefaultPort, "");
-                    foreach (XmlNode xml1 in xmlElems)
+                    foreach (XmlNode xmlElem in xmlElems)
                     {
-                        string name = xml1.Name.ToUpper();
+                        string name = xmlElem.Name.ToUpper();
                         switch (name)
                         {
                             case "NAME":
-                                svrs[no-1].name = xml1.InnerText;
+                                svrs[no-1].name = xmlElem.InnerText;
                                 break;
                             case "IP":
-                                svrs[no-1].IP = xml1.InnerText;
+                                svrs[no-1].IP = xmlElem.InnerText;
                                 break;
                             case "PORT":
-                                if(xml1.InnerText == "")
+                                if(xmlElem.InnerText == "")
                                     svrs[no-1].port = Server.DefaultPort;
                                 else
-                                    svrs[no-1].port = int.Parse(xml1.InnerText);
+                                    svrs[no-1].port = int.Parse(xmlElem.InnerText);
                                 break;
                         }
                     }
