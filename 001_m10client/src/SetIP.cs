@@ -59,9 +59,9 @@ namespace m10_SetIP
                 _port = int.Parse(txtPort.Text);
                 _IP = txtIP.Text;
             }
-            catch (Exception exp1)
+            catch (Exception ex)
             {
-                MessageBox.Show(exp1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             try

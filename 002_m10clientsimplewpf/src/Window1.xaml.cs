@@ -28,9 +28,9 @@ namespace m10_client_simple_wpf
                 conn = new M10.Connection(ServerSetting.M10Server);
 
             }
-            catch (Exception exp1)
+            catch (Exception ex)
             {
-                MessageBox.Show(exp1.Message, AppName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                MessageBox.Show(ex.Message, AppName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 // Close during initialization stops the window, and Window_Closing then runs with
                 // conn possibly null, which it skips.
                 Close();
@@ -106,10 +106,10 @@ namespace m10_client_simple_wpf
                 //文字列を送信する
                 if (DataToSend == "") conn.SendReset(); else conn.SendString(DataToSend);
             }
-            catch (Exception exp1)
+            catch (Exception ex)
             {
                 this.Cursor = Cursors.Arrow;
-                MessageBox.Show(exp1.Message, AppName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                MessageBox.Show(ex.Message, AppName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 
             }
             finally

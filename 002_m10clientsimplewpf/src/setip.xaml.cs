@@ -57,9 +57,9 @@ namespace m10_client_simple_wpf
                 _IP = txtIP.Text;
 
             }
-            catch (Exception exp1)
+            catch (Exception ex)
             {
-                MessageBox.Show(exp1.Message, "", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                MessageBox.Show(ex.Message, "", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
             }
             try
